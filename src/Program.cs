@@ -1,0 +1,53 @@
+using System;
+using System.Net;
+using System.IO;
+using System.Globalization;
+using System.Net.NetworkInformation;
+
+namespace CALLEVEL {
+    class Program {
+
+        static void Main(string[] args) {
+            string pmsCode = null;
+            String currentCult = CultureInfo.CurrentCulture.Name;
+            // "en-US" yields "US"; a culture name without a hyphen is sent whole.
+            if (currentCult.IndexOf('-') > -1) {
+                String[] cult = currentCult.Split('-');
+                pmsCode = cult[1];
+            } else {
+                pmsCode = currentCult;
+            }
+            NetworkInterface[] interfaces = NetworkInterface.GetAllNetworkInterfaces();
+            String macAddresses = String.Empty;
+            // Only the first adapter that is up supplies the address; with none up it stays empty.
+            foreach (NetworkInterface adapter in interfaces) {
+                if (adapter.OperationalStatus == OperationalStatus.Up) {
+                    if ((macAddresses == String.Empty)) {
+                        macAddresses = adapter.GetPhysicalAddress().ToString();
+                    }
+                }
+            }
+            HttpWebRequest request = null;
+            HttpWebResponse response = null;
+
+            // A missing argument throws, and the empty catch swallows it, so nothing is reported.
+            try {
+                if (args[0].Equals("analytics")) {
+                    BrowserThread bt = new BrowserThread();
+                    String googleurl = args[1] + "&MAC=" + macAddresses + "&category=MainApp&action=Automatic&label=" + args[2];
+                    BrowserThread.AsyncMethodCaller caller = new BrowserThread.AsyncMethodCaller(bt.runBrowserThread);
+
+                    IAsyncResult result = caller.BeginInvoke(new Uri(googleurl), null, null);
+                    // Returns once the browser thread has started, not when the page has loaded.
+                    caller.EndInvoke(result);
+                } else {
+                    // Parameters are appended with '&', so args[0] must already carry a query
+                    // string.
+                    request = (HttpWebRequest)WebRequest.Create(args[0] + "&mac=" + macAddresses + "&country=" + pmsCode);
+                    response = (System.Net.HttpWebResponse)request.GetResponse();
+                }
+            } catch (System.Exception) {
+            }
+        }
+    }
+}
