@@ -8,7 +8,7 @@ export MONO_PATH=stubs/bin MONO_BROWSER_ENGINE=webkit
 log=$(mktemp) url=http://127.0.0.1:18089 mac='\([0-9A-F]\{12\}\)\{0,1\}' pass=0 fail=0
 python3 -u -m http.server 18089 --bind 127.0.0.1 >>$log 2>&1 &
 trap "kill $!" EXIT
-until grep -q Serving $log; do sleep 0.2; done
+until grep -q Serving $log; do kill -0 $! || exit 1; sleep 0.2; done
 
 # run ARGS...: empties the server log, runs; sets out and rc
 run() { : >$log; out=$(timeout 30 "$@"); rc=$?; }
