@@ -13,7 +13,7 @@ namespace CALLEVEL {
             // "en-US" yields "US"; a culture name without a hyphen is sent whole.
             if (currentCult.IndexOf('-') > -1) {
                 String[] cult = currentCult.Split('-');
-                pmsCode = cult[1];
+                pmsCode = cult[cult.Length - 1];
             } else {
                 pmsCode = currentCult;
             }
@@ -45,6 +45,7 @@ namespace CALLEVEL {
                     // string.
                     request = (HttpWebRequest)WebRequest.Create(args[0] + "&mac=" + macAddresses + "&country=" + pmsCode);
                     response = (System.Net.HttpWebResponse)request.GetResponse();
+                    response.Close();
                 }
             } catch (System.Exception) {
             }
