@@ -8,22 +8,22 @@ namespace CALLEVEL {
     class Program {
 
         static void Main(string[] args) {
-            string pmsCode = null;
+            string countryCode = null;
             String currentCult = CultureInfo.CurrentCulture.Name;
             // "en-US" yields "US"; a culture name without a hyphen is sent whole.
             if (currentCult.IndexOf('-') > -1) {
                 String[] cult = currentCult.Split('-');
-                pmsCode = cult[cult.Length - 1];
+                countryCode = cult[cult.Length - 1];
             } else {
-                pmsCode = currentCult;
+                countryCode = currentCult;
             }
             NetworkInterface[] interfaces = NetworkInterface.GetAllNetworkInterfaces();
-            String macAddresses = String.Empty;
+            String macAddress = String.Empty;
             // Only the first adapter that is up supplies the address; with none up it stays empty.
             foreach (NetworkInterface adapter in interfaces) {
                 if (adapter.OperationalStatus == OperationalStatus.Up) {
-                    if ((macAddresses == String.Empty)) {
-                        macAddresses = adapter.GetPhysicalAddress().ToString();
+                    if ((macAddress == String.Empty)) {
+                        macAddress = adapter.GetPhysicalAddress().ToString();
                     }
                 }
             }
@@ -34,7 +34,7 @@ namespace CALLEVEL {
             try {
                 if (args[0].Equals("analytics")) {
                     BrowserThread bt = new BrowserThread();
-                    String googleurl = args[1] + "&MAC=" + macAddresses + "&category=MainApp&action=Automatic&label=" + args[2];
+                    String googleurl = args[1] + "&MAC=" + macAddress + "&category=MainApp&action=Automatic&label=" + args[2];
                     BrowserThread.AsyncMethodCaller caller = new BrowserThread.AsyncMethodCaller(bt.runBrowserThread);
 
                     IAsyncResult result = caller.BeginInvoke(new Uri(googleurl), null, null);
@@ -43,7 +43,7 @@ namespace CALLEVEL {
                 } else {
                     // Parameters are appended with '&', so args[0] must already carry a query
                     // string.
-                    request = (HttpWebRequest)WebRequest.Create(args[0] + "&mac=" + macAddresses + "&country=" + pmsCode);
+                    request = (HttpWebRequest)WebRequest.Create(args[0] + "&mac=" + macAddress + "&country=" + countryCode);
                     response = (System.Net.HttpWebResponse)request.GetResponse();
                     response.Close();
                 }
