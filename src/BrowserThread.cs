@@ -6,8 +6,7 @@ namespace CALLEVEL {
         public delegate void AsyncMethodCaller(Uri url);
 
         public void runBrowserThread(Uri url) {
-            Thread thread;
-            thread = new Thread(() => {
+            Thread thread = new Thread(() => {
                 var br = new System.Windows.Forms.WebBrowser();
                 br.DocumentCompleted += br_DocumentCompleted;
                 br.Navigate(url);

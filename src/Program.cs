@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.IO;
 using System.Globalization;
 using System.Net.NetworkInformation;
 
@@ -22,7 +21,7 @@ namespace CALLEVEL {
             // Only the first adapter that is up supplies the address; with none up it stays empty.
             foreach (NetworkInterface adapter in interfaces) {
                 if (adapter.OperationalStatus == OperationalStatus.Up) {
-                    if ((macAddress == String.Empty)) {
+                    if (macAddress == String.Empty) {
                         macAddress = adapter.GetPhysicalAddress().ToString();
                     }
                 }
@@ -44,7 +43,7 @@ namespace CALLEVEL {
                     // Parameters are appended with '&', so args[0] must already carry a query
                     // string.
                     request = (HttpWebRequest)WebRequest.Create(args[0] + "&mac=" + macAddress + "&country=" + countryCode);
-                    response = (System.Net.HttpWebResponse)request.GetResponse();
+                    response = (HttpWebResponse)request.GetResponse();
                     response.Close();
                 }
             } catch (System.Exception) {
